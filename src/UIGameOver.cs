@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Game-over screen. Its behaviour comes from GameUI.
+/// </summary>
+public class UIGameOver : GameUI
+{
+    
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Title screen, driven by GameUI.
+/// </summary>
+public class UIGameTitle : GameUI
+{
+	
+}
