@@ -16,7 +16,7 @@ public class FadeOutCanvasOnEnable : MonoBehaviour
                 (x) => 
                 {
                     canvasGroup.alpha = x;
-                })
+                }, null)
             );
     }
 }

@@ -120,7 +120,7 @@ public class TileContainer : Tile
 
     public void ShowHint()
     {
-        this.StopAndStartCoroutine(TweenExtension.TweenColor(new Color(1, 1, 1, 0.5f), new Color(1, 1, 1, 0), 0.5f, 
+        CoroutineHelper.StopAndStartCoroutine(this, TweenExtension.TweenColor(new Color(1, 1, 1, 0.5f), new Color(1, 1, 1, 0), 0.5f, 
                                                             (x) => { hintColor = x; }, 
                                                             null));
     }

@@ -103,7 +103,7 @@ public class TileEmitter : MonoBehaviour {
 
     void GameOverCheck()
     {
-        this.StopAndStartCoroutine(GameOverCheckCoroutine());
+        CoroutineHelper.StopAndStartCoroutine(this, GameOverCheckCoroutine());
     }
 
     IEnumerator GameOverCheckCoroutine()

@@ -15,7 +15,7 @@ public class UIButtonResume : MonoBehaviour
         button.onClick.AddListener(() => {
             if (canvasGroup)
             {
-                this.StopAndStartCoroutine(TweenExtension.TweenFloat(1, 0, 0.5f, (x) => canvasGroup.alpha = x, () =>
+                CoroutineHelper.StopAndStartCoroutine(this, TweenExtension.TweenFloat(1, 0, 0.5f, (x) => canvasGroup.alpha = x, () =>
                 {
                     Singleton<GameManager>.Instance.gameState = GameState.Gaming;
                 })
