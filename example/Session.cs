@@ -15,7 +15,7 @@ public class Session
 
     public GameScene scene;
     readonly TextWriter output;
-    int lastDraws;
+    string lastDraws = "none";
 
     public Session(TextWriter output, int seed)
     {
@@ -76,7 +76,7 @@ public class Session
     /// A screen point over the column's top face where the main camera sees that column and not one in
     /// front of it, as a player would aim; the middle of the top face when none is seen.
     /// </summary>
-    Vector3 AimPoint(int column)
+    public Vector3 AimPoint(int column)
     {
         var container = scene.columns[column - 1];
         float top = container.position.y + container.height;
@@ -104,9 +104,9 @@ public class Session
         for (int i = 0; i < count && !Host.hasQuit; i++)
         {
             Host.Frame(FrameTime);
-            if (Host.draws.Count != lastDraws)
-                output.WriteLine("overlays drawn: " + (Host.draws.Count == 0 ? "none" : string.Join(", ", Host.draws.Select(x => x.GetType().Name + " " + x.width + "x" + x.height))));
-            lastDraws = Host.draws.Count;
+            var draws = Host.draws.Count == 0 ? "none" : string.Join(", ", Host.draws.Select(x => x.GetType().Name + " #" + x.GetInstanceID()));
+            if (draws != lastDraws) output.WriteLine("overlays drawn: " + draws);
+            lastDraws = draws;
         }
         if (Host.hasQuit) output.WriteLine("the application has quit");
     }

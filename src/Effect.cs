@@ -17,11 +17,11 @@ public class Effect : MonoBehaviour
     }
 
     /// <summary>
-    /// Routes to the params overload, which subclasses override.
+    /// Hands arg on as a one-element array to the params overload, which subclasses override.
     /// </summary>
     public virtual void Play(object arg)
     {
-        Play(null);
+        Play(new[] { arg });
     }
 
     /// <summary>

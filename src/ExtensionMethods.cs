@@ -136,6 +136,17 @@ public static class ExtensionMethods
 	}
 
 	/// <summary>
+	/// Takes effect only when args has exactly one element, and that element is a T.
+	/// </summary>
+	public static void CastArg<T>(this object[] args, Action<T> resultAction)
+	{
+		if (args != null && args.Length == 1)
+		{
+			args[0].CastArg<T>(resultAction);
+		}
+	}
+
+	/// <summary>
 	/// Takes effect only when args has exactly two elements; each is cast through the array
 	/// overload below.
 	/// </summary>
