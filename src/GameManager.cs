@@ -50,6 +50,7 @@ public class GameManager : Singleton<GameManager>
                     onGameStateChanged(value);
             }
             
+            GameState lastState = m_gameState;
             m_gameState = value;
 
             // UI
@@ -59,8 +60,9 @@ public class GameManager : Singleton<GameManager>
             uiGameOver.SetActive(m_gameState == GameState.GameOver);
             uiGameTitle.SetActive(m_gameState == GameState.Title);
 
-            // Assigning Gaming always restarts the game, even if the state was already Gaming.
-            if(m_gameState == GameState.Gaming)
+            // Assigning Gaming restarts the game, even if the state was already Gaming, but coming
+            // back from Paused carries on the game as it was.
+            if(m_gameState == GameState.Gaming && lastState != GameState.Paused)
             {
                 ResetGame();
             }

@@ -132,6 +132,31 @@ public class GameTests
     }
 
     [Fact]
+    public void PauseThenResumeFadesAndCarriesOnTheGame()
+    {
+        session.Do("click Play");
+        Drop(5, 2);
+        Drop(5, 2);
+        var tile = Next();
+        session.Do("key Cancel");
+        Assert.Equal("Pause", Screen());
+        session.Do("drop 6");
+        Assert.Empty(Column(6));
+
+        Host.Guard(Object.FindObjectsOfType<Button>().Single(x => x.name == "Resume").onClick.Invoke);
+        session.Do("wait 15");
+        Assert.Equal(GameState.Paused, GameManager.Instance.gameState);
+        Assert.InRange(Object.FindObjectOfType<UIGamePause>().GetComponent<CanvasGroup>().alpha, 0.01f, 0.99f);
+        session.Do("wait 30");
+        Assert.Equal("HUD", Screen());
+        Assert.Equal(2, GameManager.Instance.score);
+        Assert.Equal(new[] { 3 }, Column(5).Select(x => x.level));
+        Assert.Same(tile, Next());
+        session.Do("drop 6");
+        Assert.Same(tile, Assert.Single(Column(6)));
+    }
+
+    [Fact]
     public void RestartFromPauseAndGameOverBeginsAFreshGame()
     {
         session.Do("click Play");
