@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityStandardAssets.ImageEffects;
@@ -7,18 +6,8 @@ using UnityHost;
 using Xunit;
 
 /// <summary>Jobs 9 and 10: tile effects and capture effects, through the example's scene.</summary>
-public class EffectTests
+public class EffectTests : SceneTest
 {
-    readonly Session session = new Session(TextWriter.Null, 1);
-
-    static Tile Next() { return Object.FindObjectsOfType<Tile>().Single(x => x.parentContainer == null); }
-
-    void Drop(int column, int level)
-    {
-        Next().level = level;
-        session.Do("drop " + column);
-    }
-
     [Fact]
     public void TileEffectsPlayInQueueOrderAndGoBackToThePool()
     {
@@ -61,7 +50,7 @@ public class EffectTests
     {
         session.Do("wait 1");
         var title = Object.FindObjectOfType<UIGameTitle>();
-        Host.Guard(Object.FindObjectsOfType<UnityEngine.UI.Button>().Single(x => x.name == "Play").onClick.Invoke);
+        Press("Play");
         Host.Frame(Session.FrameTime);
         Assert.False(title.gameObject.activeSelf);
         var effectors = Object.FindObjectsOfType<TextureEffector>();
@@ -71,7 +60,7 @@ public class EffectTests
         Assert.Empty(Host.draws);
 
         session.Do("key Cancel");
-        Host.Guard(Object.FindObjectsOfType<UnityEngine.UI.Button>().Single(x => x.name == "Resume").onClick.Invoke);
+        Press("Resume");
         session.Do("wait 35");
         var screenCapture = Assert.Single(Host.draws);
         Assert.NotSame(titleCapture, screenCapture);

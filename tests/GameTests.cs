@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -6,28 +5,8 @@ using UnityHost;
 using Xunit;
 
 /// <summary>The jobs, each driven by the example's lines through the example's scene.</summary>
-public class GameTests
+public class GameTests : SceneTest
 {
-    readonly Session session = new Session(TextWriter.Null, 1);
-
-    static Tile Next() { return Object.FindObjectsOfType<Tile>().Single(x => x.parentContainer == null); }
-
-    Tile[] Column(int column) { return Session.TilesOf(session.scene.columns[column - 1]); }
-
-    void Drop(int column, int level)
-    {
-        Next().level = level;
-        session.Do("drop " + column);
-    }
-
-    static string Screen() { return Object.FindObjectsOfType<GameUI>().Single().name; }
-
-    static string TextOf(string name) { return Object.FindObjectsOfType<Text>().Single(x => x.name == name).text; }
-
-    static bool Logged(string text) { return Host.log.Any(x => x.Contains(text)); }
-
-    static void Near(Vector3 expected, Vector3 actual) { Assert.True(expected == actual, expected + " != " + actual); }
-
     [Fact]
     public void TitleShowsAtStartAndPlayStartsAGame()
     {
@@ -143,7 +122,7 @@ public class GameTests
         session.Do("drop 6");
         Assert.Empty(Column(6));
 
-        Host.Guard(Object.FindObjectsOfType<Button>().Single(x => x.name == "Resume").onClick.Invoke);
+        Press("Resume");
         session.Do("wait 15");
         Assert.Equal(GameState.Paused, GameManager.Instance.gameState);
         Assert.InRange(Object.FindObjectOfType<UIGamePause>().GetComponent<CanvasGroup>().alpha, 0.01f, 0.99f);
@@ -198,7 +177,7 @@ public class GameTests
     public void UiSoundsAndFadesPlayAndPooledObjectsGoBack()
     {
         Host.log.Clear();
-        Host.Guard(Object.FindObjectsOfType<Button>().Single(x => x.name == "Play").onClick.Invoke);
+        Press("Play");
         for (int i = 0; i < 10; i++) Host.Frame(Session.FrameTime);
         Assert.InRange(Object.FindObjectOfType<UIHUD>().GetComponent<CanvasGroup>().alpha, 0.01f, 0.99f);
         Assert.Contains("sound: click", Host.log);
