@@ -5,7 +5,7 @@ using System;
 using System.Collections.Generic;
 using UnityHost;
 
-public enum UM_ConnectionState { UNDEFINED, CONNECTING, CONNECTED, DISCONNECTED }
+public enum UM_ConnectionState { UNDEFINED, CONNECTED }
 
 public enum GP_GamesStatusCodes { SUCCESS = 0 }
 

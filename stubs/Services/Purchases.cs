@@ -11,13 +11,11 @@ namespace UnionAssets.FLE
 {
     public class CEvent
     {
-        public CEvent(string name, object data)
+        public CEvent(object data)
         {
-            this.name = name;
             this.data = data;
         }
 
-        public string name { get; private set; }
         public object data { get; private set; }
     }
 }
@@ -27,7 +25,6 @@ namespace UM_IAP_EVENTS
     public class UM_PurchaseResult
     {
         public bool isSuccess;
-        public string productId;
     }
 }
 
@@ -55,7 +52,7 @@ public class UM_InAppPurchaseManager : SA_Singleton<UM_InAppPurchaseManager>
     public void Purchase(string productId)
     {
         Host.Log("purchases: buy " + productId + ": not paid");
-        Dispatch("on_purchase_flow_finished", new UM_PurchaseResult { isSuccess = false, productId = productId });
+        Dispatch("on_purchase_flow_finished", new UM_PurchaseResult { isSuccess = false });
     }
 
     public void RestorePurchases()
@@ -70,6 +67,6 @@ public class UM_InAppPurchaseManager : SA_Singleton<UM_InAppPurchaseManager>
     {
         List<Action<CEvent>> listeners;
         if (m_listeners.TryGetValue(eventName, out listeners))
-            foreach (var listener in listeners.ToArray()) listener(new CEvent(eventName, data));
+            foreach (var listener in listeners.ToArray()) listener(new CEvent(data));
     }
 }

@@ -8,7 +8,6 @@ namespace UnityStandardAssets.ImageEffects
 {
     public class Blur : UnityEngine.MonoBehaviour
     {
-        public int iterations = 3;
         public float blurSpread = 0.6f;
     }
 }

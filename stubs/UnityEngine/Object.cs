@@ -35,8 +35,6 @@ namespace UnityEngine
 
         public override int GetHashCode() { return base.GetHashCode(); }
 
-        public override string ToString() { return name; }
-
         public static void Destroy(Object obj) { Host.Destroy(obj); }
 
         public static T Instantiate<T>(T original) where T : Object { return Host.Clone(original, null, null); }
@@ -61,8 +59,6 @@ namespace UnityEngine
         internal bool m_activeSelf = true;
         public int layer;
         public string tag = "Untagged";
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name)
         {
