@@ -55,6 +55,13 @@ public class GameTests : SceneTest
         Assert.Empty(Column(4));
         Assert.Equal(10, GameManager.Instance.score);
         Assert.Equal(10, GameManager.Instance.bestScore);
+
+        Drop(2, 3);
+        Drop(8, 3);
+        Drop(5, 3);
+        Assert.Equal(new[] { 4 }, Column(5).Select(x => x.level));
+        Assert.Empty(Column(2).Concat(Column(8)));
+        Assert.Equal(16, GameManager.Instance.bestScore);
     }
 
     [Fact]
@@ -81,6 +88,16 @@ public class GameTests : SceneTest
         Assert.Equal(GameState.GameOver, GameManager.Instance.gameState);
         Assert.Equal("GameOver", Screen());
         Assert.Empty(Object.FindObjectsOfType<Tile>().Where(x => x.parentContainer == null));
+    }
+
+    [Fact]
+    public void CapacityFollowsTheFirstTileAndGrowsByTwoFromSix()
+    {
+        session.Do("click Play");
+        Drop(2, 4);
+        Assert.Equal(5, session.scene.columns[1].maxCount);
+        Drop(3, 5);
+        Assert.Equal(8, session.scene.columns[2].maxCount);
     }
 
     [Fact]
