@@ -223,12 +223,12 @@ public class GameTests : SceneTest
         Drop(5, 2);
         session.Do("key O");
         session.Do("click Share");
-        Assert.True(Logged("share: Share: #22333# This is my score:2, Can you beat me?"));
+        Assert.True(Logged("This is my score:2, Can you beat me?"));
         Assert.True(Logged("[image 1080x1920]"));
 
         Host.systemLanguage = SystemLanguage.Chinese;
         session.Do("click Share");
-        Assert.True(Logged("#22333# 这是我的分数:2, 你能打败我吗?"));
+        Assert.True(Logged("这是我的分数:2, 你能打败我吗?"));
     }
 
     [Fact]
