@@ -39,9 +39,10 @@ public class GameScene
     static MeshRenderer Mesh(Transform parent, Material material, bool collider)
     {
         var mesh = Node("Mesh", parent, 0, 0.5f, 0);
-        mesh.AddComponent<MeshRenderer>().material = material;
+        var renderer = mesh.AddComponent<MeshRenderer>();
+        renderer.material = material;
         if (collider) mesh.AddComponent<BoxCollider>();
-        return mesh.GetComponent<MeshRenderer>();
+        return renderer;
     }
 
     T Prefab<T>(string name) where T : Component { return Node(name, prefabs).AddComponent<T>(); }

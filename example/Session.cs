@@ -81,16 +81,17 @@ public class Session
         var container = scene.columns[column - 1];
         float top = container.position.y + container.height;
         foreach (var tile in TilesOf(container)) top = Mathf.Max(top, tile.position.y + tile.height);
-        var middle = scene.mainCamera.WorldToScreenPoint(new Vector3(container.position.x, top - 0.05f, container.position.z));
+        Vector3? middle = null;
         foreach (float dx in new[] { 0, -0.4f, 0.4f })
             foreach (float dz in new[] { 0, -0.4f, 0.4f })
             {
                 var point = scene.mainCamera.WorldToScreenPoint(new Vector3(container.position.x + dx, top - 0.05f, container.position.z + dz));
+                middle = middle ?? point;
                 RaycastHit hit;
                 if (Physics.Raycast(scene.mainCamera.ScreenPointToRay(point), out hit)
                     && hit.transform.GetComponentInParent<Tile>().parentContainer == container) return point;
             }
-        return middle;
+        return middle.Value;
     }
 
     public static Tile[] TilesOf(TileContainer container)
