@@ -154,7 +154,7 @@ public static class ExtensionMethods
 	{
 		if (resultAction != null)
 		{
-			if (args.Length == 2)
+			if (args != null && args.Length == 2)
 			{
 				args.CastArg<T>(x => { resultAction(x[0], x[1]); });
 			}

@@ -39,10 +39,11 @@ public class ScreenEffectManager : Singleton<ScreenEffectManager>
                 RemoveTexture(textureEffector.result);
                 textureEffector.renderable = false;
 
-                // The object was destroyed while the effect played, so its effector goes back to
-                // the pool.
+                // The object was destroyed while the effect played, so its effector leaves the
+                // dictionary and goes back to the pool.
                 if (go == null)
                 {
+                    textureEffectors.Remove(go);
                     ObjectPool.Recycle(textureEffector);
                 }
             });

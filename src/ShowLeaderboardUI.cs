@@ -31,6 +31,7 @@ public class ShowLeaderboardUI : MonoBehaviour {
 		
 		SA_Singleton<UM_GameServiceManager>.instance.ShowLeaderBoardUI("leaderboard");
 		
+		GooglePlayConnection.ActionConnectionResultReceived -= ActionConnectionResultReceived;
 		GooglePlayConnection.ActionConnectionResultReceived += ActionConnectionResultReceived;
 	}
 	

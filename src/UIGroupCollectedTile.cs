@@ -22,7 +22,7 @@ public class UIGroupCollectedTile : MonoBehaviour
             content.transform.SetParent(transform);
             content.transform.localPosition = Vector3.zero;
             content.transform.localScale = Vector3.one;
-            content.transform.localEulerAngles = Vector3.one;
+            content.transform.localEulerAngles = Vector3.zero;
             content.level = item.Key;
             content.count = item.Value;
             contents.Add(content);
