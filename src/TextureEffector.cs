@@ -99,6 +99,11 @@ public class TextureEffector : MonoBehaviour {
         anim = GetComponent<Animator>();
 	}
 
+	void OnDestroy () {
+		// Frees the screen-sized texture made in Awake.
+		cam.targetTexture.Release();
+	}
+
     public void PlayEffect(EffectType effectType, System.Action onFinished = null)
     {
         // Cancels a running effect; its onFinished is never called.

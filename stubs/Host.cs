@@ -294,6 +294,7 @@ namespace UnityHost
             else if (component != null)
             {
                 (component as MonoBehaviour)?.StopAllCoroutines();
+                if (component.m_awoken) component.Call("OnDestroy");
                 component.gameObject.m_components.Remove(component);
                 component.m_destroyed = true;
             }
@@ -306,6 +307,7 @@ namespace UnityHost
             foreach (var c in go.m_components)
             {
                 (c as MonoBehaviour)?.StopAllCoroutines();
+                if (c.m_awoken) c.Call("OnDestroy");
                 c.m_destroyed = true;
             }
             go.m_destroyed = true;

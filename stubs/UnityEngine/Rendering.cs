@@ -90,6 +90,9 @@ namespace UnityEngine
 
         public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
 
+        /// <summary>Nothing is held on a GPU here, so there is nothing to free.</summary>
+        public void Release() { }
+
         public static RenderTexture GetTemporary(int width, int height) { return new RenderTexture(width, height, 0); }
 
         public static void ReleaseTemporary(RenderTexture temp) { temp.m_destroyed = true; }
