@@ -293,10 +293,8 @@ namespace UnityHost
             }
             else if (component != null)
             {
-                (component as MonoBehaviour)?.StopAllCoroutines();
-                if (component.m_awoken) component.Call("OnDestroy");
+                MarkDestroyed(component);
                 component.gameObject.m_components.Remove(component);
-                component.m_destroyed = true;
             }
             else obj.m_destroyed = true;
         }
@@ -304,14 +302,18 @@ namespace UnityHost
         static void MarkDestroyed(GameObject go)
         {
             foreach (var child in go.transform.m_children.ToArray()) MarkDestroyed(child.gameObject);
-            foreach (var c in go.m_components)
-            {
-                (c as MonoBehaviour)?.StopAllCoroutines();
-                if (c.m_awoken) c.Call("OnDestroy");
-                c.m_destroyed = true;
-            }
+            foreach (var c in go.m_components) MarkDestroyed(c);
             go.m_destroyed = true;
             s_objects.Remove(go);
+        }
+
+        /// <summary>Coroutines stop and OnDestroy runs once, for a component that was awoken.</summary>
+        static void MarkDestroyed(Component c)
+        {
+            if (c.m_destroyed) return;
+            (c as MonoBehaviour)?.StopAllCoroutines();
+            if (c.m_awoken) c.Call("OnDestroy");
+            c.m_destroyed = true;
         }
 
         /// <summary>
