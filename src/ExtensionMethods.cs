@@ -79,7 +79,7 @@ public static class ExtensionMethods
 
 		var origRenderTexture = cam.targetTexture;			//cache orig rendertexture
 		var origActiveRT = RenderTexture.active;			//cache orig activeRT
-		var origCullingMask = (LayerMask)cam.cullingMask;	//cache orig cullingmask
+		var origCullingMask = cam.cullingMask;	//cache orig cullingmask
 		// The temporary texture takes the size of tex, not of the screen.
 		var retRT = RenderTexture.GetTemporary(tex.width, tex.height);	//use rendertexture to capture screen;
 

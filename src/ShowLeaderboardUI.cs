@@ -19,7 +19,7 @@ public class ShowLeaderboardUI : MonoBehaviour {
 		{
 			SA_Singleton<UM_GameServiceManager>.instance.Connect();
 		}
-		SA_Singleton<UM_GameServiceManager>.instance.SubmitScore("leaderboard",(long)Singleton<GameManager>.Instance.bestScore);
+		SA_Singleton<UM_GameServiceManager>.instance.SubmitScore("leaderboard",Singleton<GameManager>.Instance.bestScore);
 	}
 	
 	void OpenLeaderboard()

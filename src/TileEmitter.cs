@@ -124,7 +124,7 @@ public class TileEmitter : MonoBehaviour {
     {
         // A new tile is spawned only after the previous one lands, so only one tile is in the air
         // at a time.
-        curSpawnedtile = (Tile)Instantiate(tilePrefab, transform.position, Quaternion.identity);
+        curSpawnedtile = Instantiate(tilePrefab, transform.position, Quaternion.identity);
         curSpawnedtile.useGravity = false;
 
         if (!spawnedTiles.Contains(curSpawnedtile))
