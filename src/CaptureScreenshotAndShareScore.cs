@@ -27,10 +27,7 @@ public class CaptureScreenshotAndShareScore : MonoBehaviour
 		texture.Apply();
 
 		yield return 0;
-		string site = string.Empty;
-
-			site = "https://play.google.com/store/apps/details?id=com.BravaRel.Block22333";
-
+		string site = "https://play.google.com/store/apps/details?id=com.BravaRel.Block22333";
 
 		string message = "#22333# This is my score:" + Singleton<GameManager>.Instance.score + ", Can you beat me? " + site;
 		// Chinese system language gets a translated message; every other language gets English.
