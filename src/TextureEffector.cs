@@ -157,7 +157,7 @@ public class TextureEffector : MonoBehaviour {
 
 	Texture lastTarget;
 	Color lastColor;
-	bool lastProcessable;
+	bool lastRenderable;
 	float lastBlurSize;
 	/// <summary>
 	/// Polls serialized fields so Inspector edits, also in edit mode, go through the setters.
@@ -171,9 +171,9 @@ public class TextureEffector : MonoBehaviour {
 			color = m_color;
 			lastColor = m_color;
 		}
-		if (lastProcessable != m_renderable) {
+		if (lastRenderable != m_renderable) {
 			renderable = m_renderable;
-			lastProcessable = m_renderable;
+			lastRenderable = m_renderable;
 		}
 		if (lastBlurSize != m_blurSize) {
 			blurSize = m_blurSize;
