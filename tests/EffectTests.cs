@@ -5,7 +5,7 @@ using UnityStandardAssets.ImageEffects;
 using UnityHost;
 using Xunit;
 
-/// <summary>Jobs 9 and 10: tile effects and capture effects, through the example's scene.</summary>
+/// <summary>Tile effects and capture effects, through the example's scene.</summary>
 public class EffectTests : SceneTest
 {
     [Fact]

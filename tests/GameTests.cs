@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using UnityHost;
 using Xunit;
 
-/// <summary>The jobs, each driven by the example's lines through the example's scene.</summary>
+/// <summary>The game, each part driven by the example's lines through the example's scene.</summary>
 public class GameTests : SceneTest
 {
     [Fact]

@@ -6,7 +6,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>Job 20: the shared helpers that the jobs rest on, which need no scene.</summary>
+/// <summary>The shared helpers that the game rests on, which need no scene.</summary>
 public class HelperTests
 {
     public HelperTests() { Host.Reset(); }
