@@ -9,6 +9,7 @@ using UnityHost;
 public class GameScene
 {
     public TileContainer[] columns = new TileContainer[9];
+    public MeshRenderer[] hints = new MeshRenderer[9];
     public Camera mainCamera;
     public Camera copyCamera;
     public Tile tilePrefab;
@@ -142,7 +143,8 @@ public class GameScene
             var column = Node("Column " + (i + 1), null, i % 3 - 1, 0, 1 - i / 3);
             Mesh(column.transform, baseMat, true);
             var pivot = Node("ContainerPivot", column.transform, 0, 1, 0);
-            Mesh(pivot.transform, hintMat, false).name = "ContainerMesh";
+            hints[i] = Mesh(pivot.transform, hintMat, false);
+            hints[i].name = "ContainerMesh";
             columns[i] = column.AddComponent<TileContainer>();
         }
 

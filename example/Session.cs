@@ -130,8 +130,7 @@ public class Session
         for (int i = 0; i < 9; i++)
         {
             var tiles = TilesOf(scene.columns[i]).Select(x => x.level + (x.isFreezed ? "*" : ""));
-            var hint = scene.columns[i].transform.Find("ContainerPivot").Find("ContainerMesh").GetComponent<MeshRenderer>();
-            output.WriteLine("  column " + (i + 1) + ": " + string.Join(" ", tiles) + (hint.material.color.a > 0.01f ? "  (hint)" : ""));
+            output.WriteLine("  column " + (i + 1) + ": " + string.Join(" ", tiles) + (scene.hints[i].material.color.a > 0.01f ? "  (hint)" : ""));
         }
         var next = UnityEngine.Object.FindObjectsOfType<Tile>().FirstOrDefault(x => x.parentContainer == null);
         output.WriteLine("  next tile: " + (next == null ? "none" : next.level + " at " + next.position));

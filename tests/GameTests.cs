@@ -27,8 +27,7 @@ public class GameTests : SceneTest
         session.Do("aim 5");
         var tile = Next();
         Near(new Vector3(0, 3, 0), tile.position);
-        var hint = session.scene.columns[4].transform.Find("ContainerPivot").Find("ContainerMesh").GetComponent<MeshRenderer>();
-        Assert.True(hint.material.color.a > 0);
+        Assert.True(session.scene.hints[4].material.color.a > 0);
 
         session.Do("drop 5");
         Assert.Equal(new[] { tile }, Column(5));
